@@ -171,5 +171,9 @@ namespace LineIntersection
         {
             Bootstrap.Initializer.Initialize();
         }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static void InitializeInstance(SegmentGeometry instance)
+        {
+        }
     }
 }

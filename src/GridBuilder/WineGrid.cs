@@ -34,6 +34,10 @@ namespace MELMEMEX.WineGrid
             {
                 m_dDisplayScale = Math.Sqrt(2);
             }
+            else
+            {
+                m_dDisplayScale = 1.0;
+            }
             return 0;
         }
 
