@@ -84,6 +84,14 @@ namespace LineIntersection
                 }
             }
 
+            coordinate = ((LineSeg)first)._pA.X;
+            if (coordinate.Equals(((LineSeg)first)._pB.X))
+            {
+                object swap = first;
+                first = second;
+                second = swap;
+            }
+
             coordinate = ((LineSeg)first)._pA.Y;
             if (!coordinate.Equals(((LineSeg)first)._pB.Y))
             {
@@ -98,7 +106,12 @@ namespace LineIntersection
 
             intersection.X = ((LineSeg)second)._pA.X;
             intersection.Y = ((LineSeg)first)._pA.Y;
-            return true;
+            if (intersection.X > Math.Min(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X) && intersection.X < Math.Max(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X)
+                && intersection.Y > Math.Min(((LineSeg)second)._pA.Y, ((LineSeg)second)._pB.Y) && intersection.Y < Math.Max(((LineSeg)second)._pA.Y, ((LineSeg)second)._pB.Y))
+            {
+                return true;
+            }
+            return false;
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public SegmentGeometry()

@@ -131,6 +131,18 @@ namespace WineGridTests
             AssertSlat(l[2], 4, 0f, 118f, 336f, 118f, 336f, 109f, 227f);
         }
 
+        // 竖线在前也相交; 不重叠的横竖线不相交
+        [Fact]
+        public void RectangularSlatsCrossOnlyWithinTheirEnds()
+        {
+            List<LineSeg> l = NewGrid(3).BuildWineGrid(3, 2, 100, out double w, out double h);
+            LineSeg oShort = new LineSeg(18f, 4, 1d, new PointF(150f, 118f), new PointF(300f, 118f));
+
+            Assert.True(LineIntersection.SegmentGeometry.Intersect(l[0], l[2], out PointF p));
+            Assert.Equal(new PointF(118f, 118f), p);
+            Assert.False(LineIntersection.SegmentGeometry.Intersect(oShort, l[0], out p));
+        }
+
         [Fact]
         public void SetBackToRectangularDropsTheDiagonalScale()
         {
