@@ -37,46 +37,45 @@ namespace LineIntersection
             return (float)Math.Sqrt(Math.Pow(Math.Abs(first.X - second.X), 2) + Math.Pow(Math.Abs(first.Y - second.Y), 2));
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static bool Intersect(object first, object second, out PointF intersection)
+        public static bool Intersect(LineSeg first, LineSeg second, out PointF intersection)
         {
             intersection = new PointF(0, 0);
             double slopeFirst, interceptFirst, slopeSecond, interceptSecond;
-            float coordinate;
-            slopeFirst = (((LineSeg)first)._pB.Y - ((LineSeg)first)._pA.Y) / (((LineSeg)first)._pB.X - ((LineSeg)first)._pA.X);
-            interceptFirst = (((LineSeg)first)._pB.X * ((LineSeg)first)._pA.Y - ((LineSeg)first)._pA.X * ((LineSeg)first)._pB.Y) / (((LineSeg)first)._pB.X - ((LineSeg)first)._pA.X);
-            slopeSecond = (((LineSeg)second)._pB.Y - ((LineSeg)second)._pA.Y) / (((LineSeg)second)._pB.X - ((LineSeg)second)._pA.X);
-            interceptSecond = (((LineSeg)second)._pB.X * ((LineSeg)second)._pA.Y - ((LineSeg)second)._pA.X * ((LineSeg)second)._pB.Y) / (((LineSeg)second)._pB.X - ((LineSeg)second)._pA.X);
+            slopeFirst = (first._pB.Y - first._pA.Y) / (first._pB.X - first._pA.X);
+            interceptFirst = (first._pB.X * first._pA.Y - first._pA.X * first._pB.Y) / (first._pB.X - first._pA.X);
+            slopeSecond = (second._pB.Y - second._pA.Y) / (second._pB.X - second._pA.X);
+            interceptSecond = (second._pB.X * second._pA.Y - second._pA.X * second._pB.Y) / (second._pB.X - second._pA.X);
 
             intersection.X = (float)((interceptSecond - interceptFirst) / (slopeFirst - slopeSecond));
             intersection.Y = (float)((slopeFirst * interceptSecond - slopeSecond * interceptFirst) / (slopeFirst - slopeSecond));
 
-            if (IsSamePoint(intersection, ((LineSeg)first)._pA))
+            if (IsSamePoint(intersection, first._pA))
             {
                 return false;
             }
 
-            if (IsSamePoint(intersection, ((LineSeg)first)._pB))
+            if (IsSamePoint(intersection, first._pB))
             {
                 return false;
             }
 
-            if (IsSamePoint(intersection, ((LineSeg)second)._pA))
+            if (IsSamePoint(intersection, second._pA))
             {
                 return false;
             }
 
-            if (IsSamePoint(intersection, ((LineSeg)second)._pB))
+            if (IsSamePoint(intersection, second._pB))
             {
                 return false;
             }
 
-            if (intersection.X > Math.Min(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X))
+            if (intersection.X > Math.Min(first._pA.X, first._pB.X))
             {
-                if (intersection.X < Math.Max(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X))
+                if (intersection.X < Math.Max(first._pA.X, first._pB.X))
                 {
-                    if (intersection.X > Math.Min(((LineSeg)second)._pA.X, ((LineSeg)second)._pB.X))
+                    if (intersection.X > Math.Min(second._pA.X, second._pB.X))
                     {
-                        if (intersection.X < Math.Max(((LineSeg)second)._pA.X, ((LineSeg)second)._pB.X))
+                        if (intersection.X < Math.Max(second._pA.X, second._pB.X))
                         {
                             return true;
                         }
@@ -84,30 +83,27 @@ namespace LineIntersection
                 }
             }
 
-            coordinate = ((LineSeg)first)._pA.X;
-            if (coordinate.Equals(((LineSeg)first)._pB.X))
+            if (first._pA.X.Equals(first._pB.X))
             {
-                object swap = first;
+                LineSeg swap = first;
                 first = second;
                 second = swap;
             }
 
-            coordinate = ((LineSeg)first)._pA.Y;
-            if (!coordinate.Equals(((LineSeg)first)._pB.Y))
+            if (!first._pA.Y.Equals(first._pB.Y))
             {
                 return false;
             }
 
-            coordinate = ((LineSeg)second)._pA.X;
-            if (!coordinate.Equals(((LineSeg)second)._pB.X))
+            if (!second._pA.X.Equals(second._pB.X))
             {
                 return false;
             }
 
-            intersection.X = ((LineSeg)second)._pA.X;
-            intersection.Y = ((LineSeg)first)._pA.Y;
-            if (intersection.X > Math.Min(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X) && intersection.X < Math.Max(((LineSeg)first)._pA.X, ((LineSeg)first)._pB.X)
-                && intersection.Y > Math.Min(((LineSeg)second)._pA.Y, ((LineSeg)second)._pB.Y) && intersection.Y < Math.Max(((LineSeg)second)._pA.Y, ((LineSeg)second)._pB.Y))
+            intersection.X = second._pA.X;
+            intersection.Y = first._pA.Y;
+            if (intersection.X > Math.Min(first._pA.X, first._pB.X) && intersection.X < Math.Max(first._pA.X, first._pB.X)
+                && intersection.Y > Math.Min(second._pA.Y, second._pB.Y) && intersection.Y < Math.Max(second._pA.Y, second._pB.Y))
             {
                 return true;
             }
