@@ -129,75 +129,75 @@ namespace MELMEMEX.WineGrid
         public List<PointF> GetOutLine(float fThickness, float fDepth, float fGapW, float fGapD)
         {
             List<PointF> list = new List<PointF>();
-            float num = GetLength();
-            float num2 = fThickness + fGapW;
+            float fLength = GetLength();
+            float fNotchW = fThickness + fGapW;
             if (_iType == 1 || _iType == 4)
             {
                 list.Add(new PointF(0f, 0f));
                 list.Add(new PointF(0f, 0f - fDepth));
-                list.Add(new PointF(num, 0f - fDepth));
-                list.Add(new PointF(num, 0f));
+                list.Add(new PointF(fLength, 0f - fDepth));
+                list.Add(new PointF(fLength, 0f));
                 foreach (PointF item in (from o in _GapList
                                          orderby o.X descending
                                          select o).ToList())
                 {
-                    float num3 = LineIntersection.SegmentGeometry.Distance(_pB, item);
+                    float fNotchX = LineIntersection.SegmentGeometry.Distance(_pB, item);
                     if (_iType == 4)
                     {
-                        num3 = item.X;
+                        fNotchX = item.X;
                     }
-                    list.Add(new PointF(num3 + num2 / 2f, 0f));
-                    list.Add(new PointF(num3 + num2 / 2f, 0f - fDepth / 2f - fGapD));
-                    list.Add(new PointF(num3 - num2 / 2f, 0f - fDepth / 2f - fGapD));
-                    list.Add(new PointF(num3 - num2 / 2f, 0f));
+                    list.Add(new PointF(fNotchX + fNotchW / 2f, 0f));
+                    list.Add(new PointF(fNotchX + fNotchW / 2f, 0f - fDepth / 2f - fGapD));
+                    list.Add(new PointF(fNotchX - fNotchW / 2f, 0f - fDepth / 2f - fGapD));
+                    list.Add(new PointF(fNotchX - fNotchW / 2f, 0f));
                 }
             }
             else if (_iType == 2 || _iType == 3)
             {
                 list.Add(new PointF(0f, 0f));
                 list.Add(new PointF(0f, 0f - fDepth));
-                foreach (PointF item2 in (from o in _GapList
+                foreach (PointF item in (from o in _GapList
                                           orderby o.X
                                           select o).ToList())
                 {
-                    float num4 = LineIntersection.SegmentGeometry.Distance(_pA, item2);
+                    float fNotchX = LineIntersection.SegmentGeometry.Distance(_pA, item);
                     if (_iType == 3)
                     {
-                        num4 = item2.Y;
+                        fNotchX = item.Y;
                     }
-                    list.Add(new PointF(num4 - num2 / 2f, 0f - fDepth));
-                    list.Add(new PointF(num4 - num2 / 2f, 0f - fDepth / 2f + fGapD));
-                    list.Add(new PointF(num4 + num2 / 2f, 0f - fDepth / 2f + fGapD));
-                    list.Add(new PointF(num4 + num2 / 2f, 0f - fDepth));
+                    list.Add(new PointF(fNotchX - fNotchW / 2f, 0f - fDepth));
+                    list.Add(new PointF(fNotchX - fNotchW / 2f, 0f - fDepth / 2f + fGapD));
+                    list.Add(new PointF(fNotchX + fNotchW / 2f, 0f - fDepth / 2f + fGapD));
+                    list.Add(new PointF(fNotchX + fNotchW / 2f, 0f - fDepth));
                 }
-                list.Add(new PointF(num, 0f - fDepth));
-                list.Add(new PointF(num, 0f));
+                list.Add(new PointF(fLength, 0f - fDepth));
+                list.Add(new PointF(fLength, 0f));
             }
             return list;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float AbsoluteValue(float o)
+        internal static float AbsoluteValue(float value)
         {
-            return Math.Abs(o);
+            return Math.Abs(value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static double Power(double o, double x)
+        internal static double Power(double value, double exponent)
         {
-            return Math.Pow(o, x);
+            return Math.Pow(value, exponent);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static double SquareRoot(double o)
+        internal static double SquareRoot(double value)
         {
-            return Math.Sqrt(o);
+            return Math.Sqrt(value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static float ToSingle(double o)
+        internal static float ToSingle(double value)
         {
-            return Convert.ToSingle(o);
+            return Convert.ToSingle(value);
         }
     }
 }

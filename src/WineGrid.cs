@@ -13,10 +13,10 @@ namespace MELMEMEX.WineGrid
         //粉玻厚度
         public const int _gRound = 2;
         private float m_fBoli = 1f;
-        private float m_fHeight = 300f;
-        private float m_fWidth = 1f;
+        private float m_fDepth = 300f;
+        private float m_fGapW = 1f;
         //挡板间距
-        private float m_kMin = 4f;
+        private float m_fGapD = 4f;
         private int m_WineGridType = 1;
         private double m_dDisplayScale = 1.0;
 
@@ -26,9 +26,9 @@ namespace MELMEMEX.WineGrid
         {
             m_fThickness = fPanelThickness;
             m_fBoli = fFbValue;
-            m_fHeight = fDepth;
-            m_fWidth = fQkkfl;
-            m_kMin = fQksfl;
+            m_fDepth = fDepth;
+            m_fGapW = fQkkfl;
+            m_fGapD = fQksfl;
             m_WineGridType = iWineGridType;
             if (m_WineGridType != 3)
             {
@@ -446,7 +446,7 @@ namespace MELMEMEX.WineGrid
             }
             foreach (var item in oDaList)
             {
-                item._OutLineList = item.GetOutLine(m_fThickness, m_fHeight, m_fWidth, m_kMin);
+                item._OutLineList = item.GetOutLine(m_fThickness, m_fDepth, m_fGapW, m_fGapD);
             }
         }
 
@@ -752,7 +752,7 @@ namespace MELMEMEX.WineGrid
 
             foreach (var item in relist)
             {
-                item._OutLineList = item.GetOutLine(m_fThickness, m_fHeight, m_fWidth, m_kMin);
+                item._OutLineList = item.GetOutLine(m_fThickness, m_fDepth, m_fGapW, m_fGapD);
             }
 
             dOutInterspace = dInterspace;
